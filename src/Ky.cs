@@ -155,4 +155,30 @@ public class KyAbout:Form {
   Controls.Add(panel);
  }
 }
+/// <summary>
+/// The kit's shared look and helpers: colours, fonts, art (embedded from src/art), buttons, the
+/// information message, opening a link and the start of a tool.
+/// </summary>
+public static class Ky {
+ public static readonly Color Back=Color.FromArgb(244,245,247),Dark=Color.FromArgb(34,40,49),Gray=Color.FromArgb(110,117,128),
+  Red=Color.FromArgb(200,30,45),Yellow=Color.FromArgb(255,196,0);
+ public static readonly Font UiFont=new Font("Segoe UI",10f),UiBold=new Font("Segoe UI",10f,FontStyle.Bold),
+  TitleFont=new Font("Segoe UI",16f,FontStyle.Bold),SubFont=new Font("Segoe UI",9f),Mono=new Font(FontFamily.GenericMonospace,10f);
+ static System.IO.Stream Art(string name){return typeof(Ky).Assembly.GetManifestResourceStream(name);}
+ public static readonly Icon AppIcon=new Icon(Art("Ky.ico"));
+ public static readonly Image Mark=Image.FromStream(Art("KyMark.png")),Logo=Image.FromStream(Art("KyLogo.png"));
+ public static readonly string Version=typeof(Ky).Assembly.GetName().Version.ToString(3);
+ public static Button Btn(string text,bool primary,EventHandler onClick){
+  var b=new Button{Text=text,AutoSize=true,AutoSizeMode=AutoSizeMode.GrowAndShrink,Padding=new Padding(8,2,8,2),Margin=new Padding(0,0,8,0),Cursor=Cursors.Hand};
+  if(primary){b.FlatStyle=FlatStyle.Flat;b.FlatAppearance.BorderSize=0;b.BackColor=Red;b.ForeColor=Color.White;}
+  b.Click+=onClick;return b;
+ }
+ public static void Info(IWin32Window owner,string text){MessageBox.Show(owner,text,"ObleRio",MessageBoxButtons.OK,MessageBoxIcon.Information);}
+ // Where the system has no browser for the address (as under Mono here), nothing further happens.
+ public static void OpenUrl(string url){try{System.Diagnostics.Process.Start(url);}catch(System.ComponentModel.Win32Exception){}}
+ public static void Run(Func<Form> create){
+  Application.EnableVisualStyles();Application.SetCompatibleTextRenderingDefault(false);
+  Application.Run(create());
+ }
+}
 }

@@ -36,7 +36,7 @@ namespace ObleRio.TestServerHazir {
             foreach(var p in KyOneC.Platforms())_platform.Items.Add(p);
             if(_platform.Items.Count==0)_platform.Items.Add("8.3.24.1548");
             // The combo box can be typed into; a typed value is not a KyOneC.Platform, so Exe
-            // falls back to the default path.
+            // builds the default path with the typed version.
             _platform.SelectedIndex=0;
             g.Controls.Add(L("Test baza adı:"),0,0);g.Controls.Add(_name,1,0);
             g.Controls.Add(L("Hədəf qovluq:"),0,1);g.Controls.Add(_dir,1,1);
@@ -61,10 +61,10 @@ namespace ObleRio.TestServerHazir {
             Status="Sahələri doldurub \"Əmrləri yarat\" düyməsini basın.";
         }
         string Exe(){
-            // A typed entry or the string added as a fallback gives null here, which leads to the
-            // fixed default executable path.
+            // A typed entry or the string added as a fallback is no installed platform, which leads to
+            // the default executable path with the version that the box shows.
             var p=_platform.SelectedItem as KyOneC.Platform;
-            return p==null?@"C:\Program Files\1cv8\8.3.24.1548\bin\1cv8.exe":p.Exe;
+            return p==null||p.ToString()!=_platform.Text.Trim()?@"C:\Program Files\1cv8\"+_platform.Text.Trim()+@"\bin\1cv8.exe":p.Exe;
         }
         void Generate(){
             string exe=Exe(),name=_name.Text.Trim(),dir=_dir.Text.Trim(),src=_src.Text.Trim(),usr=_user.Text.Trim();
