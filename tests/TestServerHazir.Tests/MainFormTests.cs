@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ObleRio;
-using ObleRio.TestServerHazir;
 using Xunit;
 
 // WinForms under Mono wants one UI thread at a time.
