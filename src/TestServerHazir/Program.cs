@@ -64,7 +64,8 @@ namespace ObleRio.TestServerHazir {
             // A typed entry or the string added as a fallback is no installed platform, which leads to
             // the default executable path with the version that the box shows.
             var p=_platform.SelectedItem as KyOneC.Platform;
-            return p==null||p.ToString()!=_platform.Text.Trim()?@"C:\Program Files\1cv8\"+_platform.Text.Trim()+@"\bin\1cv8.exe":p.Exe;
+            string shown=_platform.Text.Trim();
+            return p==null||p.ToString()!=shown?@"C:\Program Files\1cv8\"+shown+@"\bin\1cv8.exe":p.Exe;
         }
         void Generate(){
             string exe=Exe(),name=_name.Text.Trim(),dir=_dir.Text.Trim(),src=_src.Text.Trim(),usr=_user.Text.Trim();
