@@ -84,12 +84,13 @@ namespace ObleRio.TestServerHazir.Tests {
         // The built program, beside the stand-in libdwmapi.so.
         static readonly string Exe=Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests","TestServerHazir.Tests"),Path.Combine("src","TestServerHazir")),"TestServerHazir.exe");
         static Size Shot(string args){
-            string png=Path.GetTempFileName()+".png";
+            string png=Path.Combine(Path.GetTempPath(),Guid.NewGuid().ToString("N")+".png");
             using(var p=Process.Start(new ProcessStartInfo("mono","\""+Exe+"\" --kyshot="+png+" "+args){UseShellExecute=false})){
                 bool quit=p.WaitForExit(60000);if(!quit)p.Kill();
                 Assert.True(quit,"the program did not quit by itself");
             }
-            using(var img=Image.FromFile(png)){File.Delete(png);return img.Size;}
+            Size size;using(var img=Image.FromFile(png))size=img.Size;
+            File.Delete(png);return size;
         }
 
         [Fact]
