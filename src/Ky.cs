@@ -137,10 +137,10 @@ public class KyAbout:Form {
   // ObleRio haqqında sahəsi
   var sep=new Panel{Size=new Size(640,3),Margin=new Padding(0,14,0,10)};
   sep.Paint+=delegate(object se,PaintEventArgs e){
-   // Unlike the header stripe, these brushes are not disposed, and the yellow rectangle starts at
-   // the split and is given the full width, so it runs past the edge and gets clipped.
-   e.Graphics.FillRectangle(new SolidBrush(Ky.Red),0,0,sep.Width*62/100,3);
-   e.Graphics.FillRectangle(new SolidBrush(Ky.Yellow),sep.Width*62/100,0,sep.Width,3);};
+   // The yellow rectangle starts at the split and is given the full width, so it runs past the
+   // edge and gets clipped.
+   using(var red=new SolidBrush(Ky.Red))e.Graphics.FillRectangle(red,0,0,sep.Width*62/100,3);
+   using(var ye=new SolidBrush(Ky.Yellow))e.Graphics.FillRectangle(ye,sep.Width*62/100,0,sep.Width,3);};
   panel.Controls.Add(sep);
   panel.Controls.Add(L("ObleRio – 1C proqramlaşdırma və təhsil mərkəzi",Ky.UiBold,Ky.Red,640,new Padding(0,0,0,6)));
   panel.Controls.Add(L("ObleRio Bakıda fəaliyyət göstərən komandadır: 1C proqramlaşdırma, sistem inteqrasiyası, n8n əsaslı biznes avtomatlaşdırması və 1C təlimləri (fərdi və korporativ kurslar) üzrə xidmət göstərir.",Ky.UiFont,Ky.Dark,640,new Padding(0,0,0,8)));

@@ -93,8 +93,8 @@ namespace ObleRio.TestServerHazir {
                 sb.AppendLine();
             } else {sb.AppendLine("rem 3) Mənbə .dt verilmədi — boş baza qalır (demo data sonradan yüklənə bilər)");sb.AppendLine();}
             sb.AppendLine("rem 4) Test istifadəçisi (admin hüquqları, parolsuz) — yalnız test üçün");
-            // An empty user name still produces this line, just with nothing after /CreateUser.
-            sb.AppendLine("\""+exe+"\" ENTERPRISE /F\""+dir+"\" /C\"\" /CreateUser "+usr+" rem (istifadəçi 1C konfiquratorunda yaradılır)");
+            // An empty user name still produces this line, with an empty quoted name after /CreateUser.
+            sb.AppendLine("\""+exe+"\" ENTERPRISE /F\""+dir+"\" /C\"\" /CreateUser \""+usr+"\" & rem (istifadəçi 1C konfiquratorunda yaradılır)");
             sb.AppendLine();
             // Registering the base in the list is only written as commented-out sample lines; the
             // script itself never changes the list.

@@ -29,7 +29,7 @@ namespace ObleRio.TestServerHazir.Tests {
                 Assert.Contains("if not exist \"C:\\T\\Baza1\" mkdir \"C:\\T\\Baza1\"",s);
                 Assert.Contains("CREATEINFOBASE File=\"C:\\T\\Baza1\";",s);
                 Assert.Contains("CONFIG /F\"C:\\T\\Baza1\" /RestoreIB \"C:\\Y\\dump.DT\"",s);
-                Assert.Contains("/CreateUser Tst ",s);
+                Assert.Contains("/CreateUser \"Tst\" ",s);
                 Assert.Contains("rem [Baza1]",s);
                 Assert.StartsWith("Əmrlər hazırdır.",f.Status);
                 Field(f,2).Text="";
