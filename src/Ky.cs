@@ -68,7 +68,7 @@ public class KyForm:Form {
     await Task.Delay(1500);
     // A child form shown through ShowCentered becomes the capture target; otherwise the main form
     // is captured.
-    Form target=ShotTarget??(Form)this;
+    Form target=ShotTarget??this;
     if(about){
      var a=new KyAbout(_title,_subtitle,_aboutText){StartPosition=FormStartPosition.CenterParent};
      a.Show(this);target=a;await Task.Delay(800);
