@@ -91,7 +91,7 @@ public class KyForm:Form {
  /// The default async hook just runs the synchronous PrepareShot, so subclasses only need to
  /// override one of the two.
  /// </summary>
- protected virtual System.Threading.Tasks.Task PrepareShotAsync(){PrepareShot();return System.Threading.Tasks.Task.CompletedTask;}
+ protected virtual Task PrepareShotAsync(){PrepareShot();return Task.CompletedTask;}
  /// <summary>
  /// The position is set after Show because the child's size is only final once it has been shown,
  /// with DPI scaling applied.
