@@ -78,7 +78,7 @@ public class KyForm:Form {
     Rectangle b=target.Bounds;
     // Attribute 9 asks DWM for the extended frame bounds, which leave out the invisible resize
     // border that Bounds includes; if the call fails, Bounds is used.
-    RECT r2;if(DwmGetWindowAttribute(target.Handle,9,out r2,System.Runtime.InteropServices.Marshal.SizeOf(typeof(RECT)))==0)b=Rectangle.FromLTRB(r2.L,r2.T,r2.R,r2.B);
+    RECT frame;if(DwmGetWindowAttribute(target.Handle,9,out frame,System.Runtime.InteropServices.Marshal.SizeOf(typeof(RECT)))==0)b=Rectangle.FromLTRB(frame.L,frame.T,frame.R,frame.B);
     using(var bmp=new Bitmap(b.Width,b.Height)){
      using(var g=Graphics.FromImage(bmp))g.CopyFromScreen(b.Location,Point.Empty,b.Size);
      // Substring(9) removes the "--kyshot=" prefix, which is exactly 9 characters long.
